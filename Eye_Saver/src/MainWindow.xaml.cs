@@ -674,8 +674,7 @@ namespace Eye_Saver
         {
             ToolStripMenuItem item = sender as ToolStripMenuItem;
 
-            string _nameString = item.Name.ToString();
-            string _valueString = _nameString.Substring(14);
+            string _valueString = item.Name.Substring(14);
             if (item.Checked == true)
             {
                 menuItemPauseBreaks.Checked = false;

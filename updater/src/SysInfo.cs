@@ -76,7 +76,6 @@ namespace updater
         {
             try
             {
-                OperatingSystem OS = Environment.OSVersion;
                 string sysVersion = "unknown";
                 if (Environment.OSVersion.Platform.ToString() == "Win32NT")
                 {
